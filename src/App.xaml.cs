@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace ShutItDown
+{
+    public partial class App : Application
+    {
+    }
+}

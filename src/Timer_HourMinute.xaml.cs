@@ -1,0 +1,204 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+
+namespace ShutItDown
+{
+    public partial class timerHourMinute : UserControl
+    {
+        MainWindow mainWindow;
+        DispatcherTimer dateTimer = new DispatcherTimer();
+        DateTime dateTimerStart;
+        int iMaxSeconds;
+
+        public timerHourMinute()
+        {
+            InitializeComponent();
+
+            mainWindow = Application.Current.MainWindow as MainWindow;
+
+            try
+            {
+                txtTimeHours.Text = "00";
+                txtTimeMinutes.Text = "00";
+            }
+            catch (Exception)
+            { }
+
+            // --------------
+
+            dateTimer.Interval = TimeSpan.FromMilliseconds(100);
+            dateTimer.Tick += dateTimer_Tick;
+        }
+
+        // ------------------------------------------------------------------------------
+
+        private void txtTimeHours_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            TextBox oTextBox = (TextBox)sender;
+
+            mainWindow.CheckNumericTextBox(oTextBox);
+        }
+
+        private void txtTimeHours_LostFocus(object sender, RoutedEventArgs e)
+        {
+            TextBox oTextBox = (TextBox)sender;
+
+            mainWindow.FormatNumericTextBox(oTextBox);
+        }
+
+        private void btnTimeHourUp_Click(object sender, RoutedEventArgs e)
+        {
+            int iValue = 0;
+            try
+            {
+                iValue = Convert.ToInt32(txtTimeHours.Text);
+            }
+            catch (Exception)
+            { }
+
+            iValue++;
+
+            if (iValue >= 100)
+                iValue = 0;
+
+            txtTimeHours.Text = iValue.ToString("D2");
+        }
+
+        private void btnTimeHourDown_Click(object sender, RoutedEventArgs e)
+        {
+            int iValue = 0;
+            try
+            {
+                iValue = Convert.ToInt32(txtTimeHours.Text);
+            }
+            catch (Exception)
+            { }
+
+            iValue--;
+
+            if (iValue < 0)
+                iValue = 99;
+
+            txtTimeHours.Text = iValue.ToString("D2");
+        }
+
+        // ------------------------------------------------------------------------------
+
+        private void txtTimeMinutes_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            TextBox oTextBox = (TextBox)sender;
+
+            mainWindow.CheckMinuteTextBox(oTextBox);
+        }
+
+        private void txtTimeMinutes_LostFocus(object sender, RoutedEventArgs e)
+        {
+            TextBox oTextBox = (TextBox)sender;
+
+            mainWindow.FormatNumericTextBox(oTextBox);
+        }
+
+        private void btnTimeMinuteUp_Click(object sender, RoutedEventArgs e)
+        {
+            int iValue = 0;
+            try
+            {
+                iValue = Convert.ToInt32(txtTimeMinutes.Text);
+            }
+            catch (Exception)
+            { }
+
+            iValue++;
+
+            if (iValue >= 60)
+                iValue = 0;
+
+            txtTimeMinutes.Text = iValue.ToString("D2");
+        }
+
+        private void btnTimeMinuteDown_Click(object sender, RoutedEventArgs e)
+        {
+            int iValue = 0;
+            try
+            {
+                iValue = Convert.ToInt32(txtTimeMinutes.Text);
+            }
+            catch (Exception)
+            { }
+
+            iValue--;
+
+            if (iValue < 0)
+                iValue = 59;
+
+            txtTimeMinutes.Text = iValue.ToString("D2");
+        }
+
+        // ------------------------------------------------------------------------------
+        
+        public void Start_Timer()
+        {
+            int iValue1 = 0;
+            try
+            {
+                iValue1 = Convert.ToInt32(txtTimeHours.Text);
+            }
+            catch (Exception)
+            { }
+
+            int iValue2 = 0;
+            try
+            {
+                iValue2 = Convert.ToInt32(txtTimeMinutes.Text);
+            }
+            catch (Exception)
+            { }
+
+            if ((iValue1 == 0) && (iValue2 == 0))
+            {
+                wndMessage wnd1 = new wndMessage();
+                wnd1.ShowDialog();
+                return;
+            }
+
+            iMaxSeconds = iValue1 * 60 * 60 + iValue2 * 60;
+
+            // -------
+            dateTimerStart = System.DateTime.Now;
+            dateTimer.Start();
+        }
+
+        public void Stop_Timer()
+        {
+            dateTimer.Stop();
+
+            txtTime.Text = "00:00:00";
+        }
+
+        private void dateTimer_Tick(object sender, EventArgs e)
+        {
+            TimeSpan tsElapsed = System.DateTime.Now - dateTimerStart;
+
+            TimeSpan tsTimerMax = System.TimeSpan.FromSeconds(iMaxSeconds);
+            tsElapsed = tsTimerMax.Subtract(System.TimeSpan.FromSeconds(tsElapsed.TotalSeconds));
+
+            int iHours = tsElapsed.Days * 24 + tsElapsed.Hours;
+            
+            string sHours = String.Format("{0:D2}", iHours);
+            string sMinutes = String.Format("{0:D2}", tsElapsed.Minutes);
+            string sSeconds = String.Format("{0:D2}", tsElapsed.Seconds);
+
+            string sTime = sHours + ":" + sMinutes + ":" + sSeconds;
+
+            txtTime.Text = sTime;
+
+            if (tsElapsed.TotalSeconds <= 0)
+            {
+                dateTimer.Stop();
+                mainWindow.cntTimerPanel.RunTimerAction(false);
+            }
+        }
+    }
+}
