@@ -228,7 +228,7 @@ namespace ShutItDown
 
         // ------------------------------------------------------------------------------
 
-        public void Start_Timer()
+        public bool Start_Timer()
         {
             DateTime? dtDate = datePicker.SelectedDate;
             if (!dtDate.HasValue)
@@ -281,13 +281,14 @@ namespace ShutItDown
             {
                 wndMessage wnd1 = new wndMessage();
                 wnd1.ShowDialog();
-                return;
+                return false;
             }
 
             // --------------------
 
             dateTimerStart = System.DateTime.Now;
             dateTimer.Start();
+            return true;
         }
 
         public void Stop_Timer()

@@ -138,7 +138,7 @@ namespace ShutItDown
 
         // ------------------------------------------------------------------------------
         
-        public void Start_Timer()
+        public bool Start_Timer()
         {
             int iValue1 = 0;
             try
@@ -160,7 +160,7 @@ namespace ShutItDown
             {
                 wndMessage wnd1 = new wndMessage();
                 wnd1.ShowDialog();
-                return;
+                return false;
             }
 
             iMaxSeconds = iValue1 * 60 * 60 + iValue2 * 60;
@@ -168,6 +168,7 @@ namespace ShutItDown
             // -------
             dateTimerStart = System.DateTime.Now;
             dateTimer.Start();
+            return true;
         }
 
         public void Stop_Timer()
