@@ -268,7 +268,7 @@ namespace ShutItDown
                 }
             }
 
-            DateTime dt1 = datePicker.SelectedDate.Value;
+            DateTime dt1 = datePicker.SelectedDate.Value.Date;
             dt1 = dt1.AddHours((double)iHour1);
             dt1 = dt1.AddMinutes((double)iMinute1);
 
