@@ -1,6 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using System.Xml;
 
 namespace ShutItDown
 {
@@ -39,6 +41,20 @@ namespace ShutItDown
         private void Window_Closed(object sender, EventArgs e)
         {
             notifyIcon.Dispose();
+        }
+
+        // ------------------------------------------------------------------------------
+
+        // a text of the language that ucOptions has loaded; empty while none is loaded
+        public string GetTranslation(string sName)
+        {
+            XmlDataProvider dataSource = (XmlDataProvider)FindResource("TranslationDataSource");
+            if (dataSource.Document == null) { return ""; }
+
+            XmlNode textNode = dataSource.Document.SelectSingleNode("/Language/" + sName);
+            if (textNode == null) { return ""; }
+
+            return textNode.InnerText;
         }
 
         // ------------------------------------------------------------------------------

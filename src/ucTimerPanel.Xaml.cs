@@ -84,9 +84,9 @@ namespace ShutItDown
         public void SetStatusText()
         {
             if (bIsRunning)
-                txtStatus.Text = "A timer is running.";
+                txtStatus.Text = mainWindow.GetTranslation("StatusRunning");
             else
-                txtStatus.Text = "No timer is running.";
+                txtStatus.Text = mainWindow.GetTranslation("StatusStopped");
         }
 
         public void RunTimerAction(bool bSkipWarning)
@@ -95,7 +95,7 @@ namespace ShutItDown
 
             if (!bSkipWarning && mainWindow.cntOptions.checkShowWarning.IsChecked == true)
             {
-                MessageBoxResult result = MessageBox.Show("The computer will be shut down now.", "ShutItDown", MessageBoxButton.OKCancel, MessageBoxImage.Warning);
+                MessageBoxResult result = MessageBox.Show(mainWindow.GetTranslation("WarningShutdown"), "ShutItDown", MessageBoxButton.OKCancel, MessageBoxImage.Warning);
                 if (result != MessageBoxResult.OK) { return; }
             }
 

@@ -8,9 +8,13 @@ namespace ShutItDown
 {
     public partial class wndUpdateCheck : Window
     {
+        private MainWindow mainWindow;
+
         public wndUpdateCheck()
         {
             InitializeComponent();
+
+            mainWindow = Application.Current.MainWindow as MainWindow;
 
             CheckVersion();
         }
@@ -28,17 +32,17 @@ namespace ShutItDown
 
                 if (newVersion > currentVersion)
                 {
-                    txtMessage.Text = "Version " + newVersion + " is available.";
+                    txtMessage.Text = String.Format(mainWindow.GetTranslation("UpdateAvailable"), newVersion);
                     btnDownload.Visibility = Visibility.Visible;
                 }
                 else
                 {
-                    txtMessage.Text = "This is the newest version.";
+                    txtMessage.Text = mainWindow.GetTranslation("UpdateNewest");
                 }
             }
             catch (Exception)
             {
-                txtMessage.Text = "The newest version could not be read from the update address.";
+                txtMessage.Text = mainWindow.GetTranslation("UpdateFailed");
             }
         }
 
