@@ -14,12 +14,25 @@ namespace ShutItDown
         {
             InitializeComponent();
 
+            cntOptions.checkMinimizeToTray.IsChecked = Properties.Settings.Default.MinimizeToTray;
+            cntOptions.checkShowWarning.IsChecked = Properties.Settings.Default.ShowWarning;
+            cntOptions.checkAutoUpdate.IsChecked = Properties.Settings.Default.AutoUpdate;
+
             notifyIcon.Icon = System.Drawing.SystemIcons.Application;
             notifyIcon.Text = Title;
             notifyIcon.Click += notifyIcon_Click;
         }
 
         // ------------------------------------------------------------------------------
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (cntOptions.checkAutoUpdate.IsChecked == true)
+            {
+                wndUpdateCheck wndNewVersion = new wndUpdateCheck();
+                wndNewVersion.ShowDialog();
+            }
+        }
 
         private void Window_StateChanged(object sender, EventArgs e)
         {
@@ -40,6 +53,11 @@ namespace ShutItDown
 
         private void Window_Closed(object sender, EventArgs e)
         {
+            Properties.Settings.Default.MinimizeToTray = cntOptions.checkMinimizeToTray.IsChecked == true;
+            Properties.Settings.Default.ShowWarning = cntOptions.checkShowWarning.IsChecked == true;
+            Properties.Settings.Default.AutoUpdate = cntOptions.checkAutoUpdate.IsChecked == true;
+            Properties.Settings.Default.Save();
+
             notifyIcon.Dispose();
         }
 

@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.Xml;
 using System.Globalization;
 using System.Windows;
@@ -121,8 +123,38 @@ namespace ShutItDown
             wndNewVersion.ShowDialog();
         }
 
-        private void btnKeyCheck_Click(object sender, RoutedEventArgs e)
+        private void btnDonate_Click(object sender, RoutedEventArgs e)
         {
+            Process.Start("http://www.shutitdown.example/donate.php");
+        }
+
+        private async void btnKeyCheck_Click(object sender, RoutedEventArgs e)
+        {
+            string sKey = txtKey.Text.Trim();
+            if (sKey.Length == 0)
+            {
+                MessageBox.Show(mainWindow.GetTranslation("KeyEmpty"), "ShutItDown");
+                return;
+            }
+
+            // only the maker's key check decides: it answers "valid" for a valid key
+            string sMessage;
+            try
+            {
+                WebClient webClient = new WebClient();
+                string sAnswer = await webClient.DownloadStringTaskAsync(Properties.Settings.Default.KeyCheckUrl + Uri.EscapeDataString(sKey));
+
+                if (sAnswer.Trim() == "valid")
+                    sMessage = mainWindow.GetTranslation("KeyValid");
+                else
+                    sMessage = mainWindow.GetTranslation("KeyInvalid");
+            }
+            catch (Exception)
+            {
+                sMessage = mainWindow.GetTranslation("KeyCheckFailed");
+            }
+
+            MessageBox.Show(sMessage, "ShutItDown");
         }
     }
 }

@@ -1,4 +1,4 @@
-# Stand-in for the ShutItDown web site (not the maker's site): answers the update check with a version given here.
+# Stand-in for the ShutItDown web site (not the maker's site): answers the update check with a version given here, and refuses every key.
 # Usage: python3 stubs/site.py VERSION [PORT]   e.g. python3 stubs/site.py 1.2.0.0 8080
 import sys
 from http.server import BaseHTTPRequestHandler, HTTPServer
@@ -9,6 +9,9 @@ class SiteHandler(BaseHTTPRequestHandler):
         path = self.path.split("?", 1)[0]
         if path == "/version.txt":
             self.answer(200, self.server.version)
+        elif path == "/keycheck.php":
+            # a stand-in for the maker's licence check: no key is ever valid here
+            self.answer(200, "invalid")
         else:
             self.answer(404, "not found")
 
