@@ -50,10 +50,5 @@ namespace ShutItDown
         {
             Process.Start("http://www.shutitdown.example/");
         }
-
-        private void btnClose_Click(object sender, RoutedEventArgs e)
-        {
-            Close();
-        }
     }
 }
