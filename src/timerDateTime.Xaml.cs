@@ -39,7 +39,7 @@ namespace ShutItDown
             {
                 bIs24h = false;
 
-                stackAmPm.Visibility = System.Windows.Visibility.Visible;
+                stackAmPm.Visibility = Visibility.Visible;
                 try
                 {
                     txtDateHour.Text = "12";
@@ -52,7 +52,7 @@ namespace ShutItDown
             {
                 bIs24h = true;
 
-                stackAmPm.Visibility = System.Windows.Visibility.Collapsed;
+                stackAmPm.Visibility = Visibility.Collapsed;
                 try
                 {
                     txtDateHour.Text = "00";
@@ -72,8 +72,7 @@ namespace ShutItDown
             DateTime? dtDate = datePicker.SelectedDate;
             if (dtDate.HasValue)
             {
-                DateTime dt1 = datePicker.SelectedDate.Value;
-                txtDate.Text = dt1.ToShortDateString();
+                txtDate.Text = dtDate.Value.ToShortDateString();
             }
         }
 
@@ -238,18 +237,18 @@ namespace ShutItDown
 
             // --------------------
 
-            int iHour1 = 0;
+            int iHour = 0;
             try
             {
-                iHour1 = Convert.ToInt32(txtDateHour.Text);
+                iHour = Convert.ToInt32(txtDateHour.Text);
             }
             catch (Exception)
             { }
 
-            int iMinute1 = 0;
+            int iMinute = 0;
             try
             {
-                iMinute1 = Convert.ToInt32(txtDateMinute.Text);
+                iMinute = Convert.ToInt32(txtDateMinute.Text);
             }
             catch (Exception)
             { }
@@ -258,35 +257,34 @@ namespace ShutItDown
             {
                 if (txtAmPm.Text.ToUpper().Contains("PM"))
                 {
-                    if (iHour1 != 12)
-                        iHour1 += 12;
+                    if (iHour != 12)
+                        iHour += 12;
                 }
                 else
                 {
-                    if (iHour1 == 12)
-                        iHour1 = 0;
+                    if (iHour == 12)
+                        iHour = 0;
                 }
             }
 
-            DateTime dt1 = datePicker.SelectedDate.Value.Date;
-            dt1 = dt1.AddHours((double)iHour1);
-            dt1 = dt1.AddMinutes((double)iMinute1);
+            DateTime dtTarget = datePicker.SelectedDate.Value.Date;
+            dtTarget = dtTarget.AddHours(iHour);
+            dtTarget = dtTarget.AddMinutes(iMinute);
 
             // --------------------
 
-            TimeSpan ts1 =  dt1 - System.DateTime.Now;
-            iMaxSeconds = (int)ts1.TotalSeconds;
+            TimeSpan tsRemaining = dtTarget - DateTime.Now;
+            iMaxSeconds = (int)tsRemaining.TotalSeconds;
 
             if (iMaxSeconds <= 0)
             {
-                wndMessage wnd1 = new wndMessage();
-                wnd1.ShowDialog();
+                new wndMessage().ShowDialog();
                 return false;
             }
 
             // --------------------
 
-            dateTimerStart = System.DateTime.Now;
+            dateTimerStart = DateTime.Now;
             dateTimer.Start();
             return true;
         }
@@ -301,10 +299,10 @@ namespace ShutItDown
 
         private void dateTimer_Tick(object sender, EventArgs e)
         {
-            TimeSpan tsElapsed = System.DateTime.Now - dateTimerStart;
+            TimeSpan tsElapsed = DateTime.Now - dateTimerStart;
 
-            TimeSpan tsTimerMax = System.TimeSpan.FromSeconds(iMaxSeconds);
-            tsElapsed = tsTimerMax.Subtract(System.TimeSpan.FromSeconds(tsElapsed.TotalSeconds));
+            TimeSpan tsTimerMax = TimeSpan.FromSeconds(iMaxSeconds);
+            tsElapsed = tsTimerMax.Subtract(TimeSpan.FromSeconds(tsElapsed.TotalSeconds));
 
             int iDays = tsElapsed.Days;
             

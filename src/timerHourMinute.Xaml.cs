@@ -140,33 +140,32 @@ namespace ShutItDown
         
         public bool Start_Timer()
         {
-            int iValue1 = 0;
+            int iHours = 0;
             try
             {
-                iValue1 = Convert.ToInt32(txtTimeHours.Text);
+                iHours = Convert.ToInt32(txtTimeHours.Text);
             }
             catch (Exception)
             { }
 
-            int iValue2 = 0;
+            int iMinutes = 0;
             try
             {
-                iValue2 = Convert.ToInt32(txtTimeMinutes.Text);
+                iMinutes = Convert.ToInt32(txtTimeMinutes.Text);
             }
             catch (Exception)
             { }
 
-            if ((iValue1 == 0) && (iValue2 == 0))
+            if ((iHours == 0) && (iMinutes == 0))
             {
-                wndMessage wnd1 = new wndMessage();
-                wnd1.ShowDialog();
+                new wndMessage().ShowDialog();
                 return false;
             }
 
-            iMaxSeconds = iValue1 * 60 * 60 + iValue2 * 60;
+            iMaxSeconds = iHours * 60 * 60 + iMinutes * 60;
 
             // -------
-            dateTimerStart = System.DateTime.Now;
+            dateTimerStart = DateTime.Now;
             dateTimer.Start();
             return true;
         }
@@ -180,10 +179,10 @@ namespace ShutItDown
 
         private void dateTimer_Tick(object sender, EventArgs e)
         {
-            TimeSpan tsElapsed = System.DateTime.Now - dateTimerStart;
+            TimeSpan tsElapsed = DateTime.Now - dateTimerStart;
 
-            TimeSpan tsTimerMax = System.TimeSpan.FromSeconds(iMaxSeconds);
-            tsElapsed = tsTimerMax.Subtract(System.TimeSpan.FromSeconds(tsElapsed.TotalSeconds));
+            TimeSpan tsTimerMax = TimeSpan.FromSeconds(iMaxSeconds);
+            tsElapsed = tsTimerMax.Subtract(TimeSpan.FromSeconds(tsElapsed.TotalSeconds));
 
             int iHours = tsElapsed.Days * 24 + tsElapsed.Hours;
             

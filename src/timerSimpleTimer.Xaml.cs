@@ -25,7 +25,7 @@ namespace ShutItDown
             mainWindow = Application.Current.MainWindow as MainWindow;
 
             dateTimer.Interval = TimeSpan.FromMilliseconds(100);
-            dateTimer.Tick += new EventHandler(dateTimer_Tick);
+            dateTimer.Tick += dateTimer_Tick;
         }
 
         private void btnSimpleTimerLeft_Click(object sender, RoutedEventArgs e)
@@ -81,19 +81,19 @@ namespace ShutItDown
         private void dateTimer_Tick(object sender, EventArgs e)
         {
             var dispTime = DateTime.Now - dateTimerStart;
-            string k_Hour;
-            string k_Min;
-            string k_Sec;
-            string k;
+            string sHours;
+            string sMinutes;
+            string sSeconds;
+            string sTime;
 
             dispTime = TimeSpan.FromSeconds(iMaxSeconds).Subtract(TimeSpan.FromSeconds(dispTime.TotalSeconds));
 
-            k_Hour = string.Format("{0:D2}", dispTime.Hours);
-            k_Min = string.Format("{0:D2}", dispTime.Minutes);
-            k_Sec = string.Format("{0:D2}", dispTime.Seconds);
-            k = k_Hour + ":" + k_Min + ":" + k_Sec;
+            sHours = string.Format("{0:D2}", dispTime.Hours);
+            sMinutes = string.Format("{0:D2}", dispTime.Minutes);
+            sSeconds = string.Format("{0:D2}", dispTime.Seconds);
+            sTime = sHours + ":" + sMinutes + ":" + sSeconds;
 
-            txtTime.Text = k;
+            txtTime.Text = sTime;
 
             if (dispTime.TotalSeconds <= 0)
             {
