@@ -38,29 +38,29 @@ namespace ShutItDown
             {}
 
             netTimer.Interval = TimeSpan.FromSeconds(1);
-            netTimer.Tick += new EventHandler(netTimer_Tick);
+            netTimer.Tick += netTimer_Tick;
 
 
             performanceCounterCategory = new PerformanceCounterCategory("Network Interface");
 
-            string[] categoryNames = { };
+            string[] instanceNames = { };
 
             try
             {
-                categoryNames = performanceCounterCategory.GetInstanceNames();
+                instanceNames = performanceCounterCategory.GetInstanceNames();
             }
             catch (Exception)
             { }
 
-            if (categoryNames != null && categoryNames.Length > 0)
+            if (instanceNames != null && instanceNames.Length > 0)
             {
-                performanceCounterSent = new PerformanceCounter("Network Interface", "Bytes Sent/sec", categoryNames[0]);
-                performanceCounterReceived = new PerformanceCounter("Network Interface", "Bytes Received/sec", categoryNames[0]);
+                performanceCounterSent = new PerformanceCounter("Network Interface", "Bytes Sent/sec", instanceNames[0]);
+                performanceCounterReceived = new PerformanceCounter("Network Interface", "Bytes Received/sec", instanceNames[0]);
 
-                for (int i = 0; i < categoryNames.Length; i++)
+                for (int i = 0; i < instanceNames.Length; i++)
                 {
                     ComboBoxItem newItem = new ComboBoxItem();
-                    newItem.Content = categoryNames[i];
+                    newItem.Content = instanceNames[i];
                     comboNetworkAdapter.Items.Add(newItem);
                 }
 
@@ -73,9 +73,9 @@ namespace ShutItDown
         private void comboNetworkAdapter_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             performanceCounterCategory = new PerformanceCounterCategory("Network Interface");
-            string[] categoryNames = performanceCounterCategory.GetInstanceNames();
-            performanceCounterSent = new PerformanceCounter("Network Interface", "Bytes Sent/sec", categoryNames[comboNetworkAdapter.SelectedIndex]);
-            performanceCounterReceived = new PerformanceCounter("Network Interface", "Bytes Received/sec", categoryNames[comboNetworkAdapter.SelectedIndex]);
+            string[] instanceNames = performanceCounterCategory.GetInstanceNames();
+            performanceCounterSent = new PerformanceCounter("Network Interface", "Bytes Sent/sec", instanceNames[comboNetworkAdapter.SelectedIndex]);
+            performanceCounterReceived = new PerformanceCounter("Network Interface", "Bytes Received/sec", instanceNames[comboNetworkAdapter.SelectedIndex]);
 
             iLastNetLoad = 0;
         }
@@ -106,52 +106,52 @@ namespace ShutItDown
 
         private void txtMaxNetLoad_TextChanged(object sender, TextChangedEventArgs e)
         {
-            TextBox textbox = (TextBox)sender;
-            mainWindow.CheckNumericTextBox(textbox);
+            TextBox oTextBox = (TextBox)sender;
+            mainWindow.CheckNumericTextBox(oTextBox);
         }
 
         private void txtMaxNetLoad_LostFocus(object sender, RoutedEventArgs e)
         {
-            TextBox textbox = (TextBox)sender;
-            mainWindow.FormatNumericTextBox(textbox);
+            TextBox oTextBox = (TextBox)sender;
+            mainWindow.FormatNumericTextBox(oTextBox);
         }
 
         private void btnNetLoadUp_Click(object sender, RoutedEventArgs e)
         {
-            int i = 0;
+            int iValue = 0;
             try
             {
-                i = Convert.ToInt32(txtMaxNetLoad.Text);
+                iValue = Convert.ToInt32(txtMaxNetLoad.Text);
             }
             catch (Exception)
             { }
 
-            i++;
-            if (i >= 100)
+            iValue++;
+            if (iValue >= 100)
             {
-                i = 0;
+                iValue = 0;
             }
 
-            txtMaxNetLoad.Text = i.ToString("D2");
+            txtMaxNetLoad.Text = iValue.ToString("D2");
         }
 
         private void btnNetLoadDown_Click(object sender, RoutedEventArgs e)
         {
-            int i = 0;
+            int iValue = 0;
             try
             {
-                i = Convert.ToInt32(txtMaxNetLoad.Text);
+                iValue = Convert.ToInt32(txtMaxNetLoad.Text);
             }
             catch (Exception)
             { }
 
-            i--;
-            if (i < 0)
+            iValue--;
+            if (iValue < 0)
             {
-                i = 99;
+                iValue = 99;
             }
 
-            txtMaxNetLoad.Text = i.ToString("D2");
+            txtMaxNetLoad.Text = iValue.ToString("D2");
         }
 
         public void Start_Timer()
