@@ -12,8 +12,8 @@ namespace ShutItDown
         {
             InitializeComponent();
 
-            var ProductAttribute = (AssemblyTrademarkAttribute)Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), typeof(AssemblyTrademarkAttribute));
-            txtLink.Text = ProductAttribute.Trademark;
+            var TrademarkAttribute = (AssemblyTrademarkAttribute)Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), typeof(AssemblyTrademarkAttribute));
+            txtLink.Text = TrademarkAttribute.Trademark;
 
             var TitleAttribute = (AssemblyTitleAttribute)Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), typeof(AssemblyTitleAttribute));
             txtProduct.Text = TitleAttribute.Title;

@@ -55,12 +55,11 @@ namespace ShutItDown
             FileInfo[] files = di.GetFiles("*.xml");
             foreach (FileInfo file in files)
             {
-                string fi;
-                fi = sPath + file.Name;
+                string sFilePath = sPath + file.Name;
 
                 XmlDocument xmlFile = new XmlDocument();
 
-                xmlFile.Load(fi);
+                xmlFile.Load(sFilePath);
 
                 var xmlRoot = xmlFile.DocumentElement;
 
@@ -72,21 +71,21 @@ namespace ShutItDown
 
                 ComboBoxItem newItem = new ComboBoxItem();
                 newItem.Content = displayName;
-                newItem.Tag = fi;
+                newItem.Tag = sFilePath;
                 comboLanguage.Items.Add(newItem);
 
 
                 if (textLcid == 1033 && defaultXmlPath == null) // en-us
                 {
                     // Fallback
-                    defaultXmlPath = fi;
+                    defaultXmlPath = sFilePath;
                     defaultXmlIndex = index;
 
                 }
 
                 if (textLcid == iLcid)
                 {
-                    defaultXmlPath = fi;
+                    defaultXmlPath = sFilePath;
                     defaultXmlIndex = index;
                 }
 
