@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -9,7 +10,7 @@ namespace ShutItDown
     {
         MainWindow mainWindow;
         DispatcherTimer cpuTimer = new DispatcherTimer();
-        System.Diagnostics.PerformanceCounter cpuCounter;
+        PerformanceCounter cpuCounter;
         private int iMaxCpuLoad;
 
         private bool bRecordCpu;
@@ -34,7 +35,7 @@ namespace ShutItDown
 
             cpuTimer.Interval = TimeSpan.FromSeconds(1);
             cpuTimer.Tick += cpuTimer_Tick;
-            cpuCounter = new System.Diagnostics.PerformanceCounter();
+            cpuCounter = new PerformanceCounter();
             cpuCounter.CategoryName = "Processor";
             cpuCounter.CounterName = "% Processor Time";
             cpuCounter.InstanceName = "_Total";
